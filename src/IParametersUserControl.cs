@@ -1,0 +1,9 @@
+using System;
+
+namespace UniteAudioCameraHubModule
+{
+    interface IParametersUserControl
+    {
+        Guid ControlIdentifier { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace UniteAudioCameraHubModule
+{
+    public class UniteEventArgs : EventArgs
+    {
+        public Guid ControlIdentifier { get; set; }
+    }
+}
