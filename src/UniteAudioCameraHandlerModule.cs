@@ -649,22 +649,22 @@ namespace UniteAudioCameraHubModule
                     switch (m.Command)
                     {
                         case "pt_up":
-                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.UP);
+                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.up);
                             break;
                         case "pt_down":
-                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.DOWN);
+                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.down);
                             break;
                         case "pt_left":
-                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.LEFT);
+                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.left);
                             break;
                         case "pt_right":
-                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.RIGHT);
+                            _uniteCameraHelper.move_camera(UniteCameraHelper.UniteCameraHelper.Direction.right);
                             break;
                         case "zoom_up":
-                            _uniteCameraHelper.zoom_camera(UniteCameraHelper.UniteCameraHelper.Zoom.IN);
+                            _uniteCameraHelper.zoom_camera(UniteCameraHelper.UniteCameraHelper.Zoom.zoomIn);
                             break;
                         case "zoom_down":
-                            _uniteCameraHelper.zoom_camera(UniteCameraHelper.UniteCameraHelper.Zoom.OUT);
+                            _uniteCameraHelper.zoom_camera(UniteCameraHelper.UniteCameraHelper.Zoom.zoomOut);
                             break;
                         default:
                             break;
