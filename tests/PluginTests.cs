@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using UniteAudioCameraHubModule.Constants;
 using Xunit;
 
@@ -13,16 +14,16 @@ namespace UniteAudioCameraHubModule.Tests
         }
 
         [Fact]
-        public void LoggerStartsANewLogInItsFolderAndAppends()
+        public async Task LoggerStartsANewLogInItsFolderAndAppends()
         {
             var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "plugin.log");
             var logger = new Logger(path);
-            logger.WriteToLogAsync("first").Wait();
-            logger.WriteToLogAsync("second").Wait();
+            await logger.WriteToLogAsync("first");
+            await logger.WriteToLogAsync("second");
 
             var restarted = new Logger(path);
             Assert.False(File.Exists(path));
-            restarted.WriteToLogAsync("third").Wait();
+            await restarted.WriteToLogAsync("third");
 
             var lines = File.ReadAllLines(path);
             Assert.Single(lines);
