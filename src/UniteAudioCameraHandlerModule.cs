@@ -47,6 +47,7 @@ namespace UniteAudioCameraHubModule
         public UniteAudioCameraHandlerModule(IModuleRuntimeContext runtimeContext)
             : base(runtimeContext)
         {
+            SetupModuleInfo();
             try
             {
                 FeatureModuleType = FeatureModuleType.Headless;
@@ -93,7 +94,6 @@ namespace UniteAudioCameraHubModule
                     Guid.Parse("B544AF36-71B1-405D-8323-269EE631B029"), "DefaultCamera").Property.Value;
 
                 ReadHtmlContentAsync().Wait();
-                SetupModuleInfo();
                 SetupManifest();
             }
             catch (Exception e)

@@ -56,6 +56,7 @@ namespace UniteAudioCameraHubModule.UI
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            AllocateChildControls.Invoke(this, new UniteEventArgs() { ControlIdentifier = ControlIdentifier });
         }
 
         private void SetButtonsEnabled(bool status)
