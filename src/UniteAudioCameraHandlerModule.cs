@@ -434,6 +434,7 @@ namespace UniteAudioCameraHubModule
         private void OnDeallocateViewPresentationRibbon(object sender, EventArgs eventArgs)
         {
             DeAllocateUserControl(_dictionaryViewsPresentation, eventArgs);
+            _dictionaryViewsPresentation.Clear();
             DeAllocateUserControl(_dictionaryQuickAccess, eventArgs);
         }
 
@@ -446,8 +447,7 @@ namespace UniteAudioCameraHubModule
         {
             try
             {
-                var displayViews = RuntimeContext.DisplayManager.GetAllDisplayViews(HubDisplayViewType.ModeratorQuickAccessMenuContent);
-                foreach (var displayView in displayViews)
+                foreach (var displayView in dictionary.Values)
                 {
                     if (displayView.HubAllocationInfo.ModuleOwnerId == ModuleInfo.Id)
                     {

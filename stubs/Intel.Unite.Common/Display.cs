@@ -49,8 +49,6 @@ namespace Intel.Unite.Common.Display.Hub
 
         void ShowAllocatedUi(DisplayView view, DisplayView ribbonView);
 
-        IEnumerable<DisplayView> GetAllDisplayViews(HubDisplayViewType viewType);
-
         void DeallocateUiFromHubDisplayAsync(DisplayView view, Action<HubAllocationResult> callback);
 
         void CloseMenu(Guid physicalDisplayId);

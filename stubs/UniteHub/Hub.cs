@@ -133,7 +133,7 @@ namespace UniteHub
             }
         }
 
-        public IEnumerable<DisplayView> GetAllDisplayViews(HubDisplayViewType viewType)
+        private IEnumerable<DisplayView> GetAllDisplayViews(HubDisplayViewType viewType)
         {
             return _placements.Keys.Where(view => view.HubAllocationInfo.ViewType == viewType).ToList();
         }
