@@ -12,7 +12,7 @@ namespace UniteAudioHelper
         /// <summary>
         /// Gets the volume, from 0 to 100.
         /// </summary>
-        public int vol => (int)Math.Round(Endpoint().MasterVolumeLevelScalar * 100);
+        public int vol => Endpoint(volume => (int)Math.Round(volume.MasterVolumeLevelScalar * 100));
 
         /// <summary>
         /// Gets the volume off the calling thread, so that a UI thread may wait for it.
@@ -21,8 +21,8 @@ namespace UniteAudioHelper
 
         public bool mute
         {
-            get => Endpoint().Mute;
-            set => Endpoint().Mute = value;
+            get => Endpoint(volume => volume.Mute);
+            set => Endpoint(volume => volume.Mute = value);
         }
 
         public void vol_up(int step)
@@ -37,14 +37,19 @@ namespace UniteAudioHelper
 
         private static void SetVolume(int volume)
         {
-            Endpoint().MasterVolumeLevelScalar = Math.Max(0, Math.Min(100, volume)) / 100f;
+            Endpoint(endpoint => endpoint.MasterVolumeLevelScalar = Math.Max(0, Math.Min(100, volume)) / 100f);
         }
 
-        private static AudioEndpointVolume Endpoint()
+        /// <summary>
+        /// Uses the default playback device's volume, and then frees the device and its volume notification.
+        /// </summary>
+        private static T Endpoint<T>(Func<AudioEndpointVolume, T> use)
         {
             using (var enumerator = new MMDeviceEnumerator())
+            using (var device = enumerator.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia))
             {
-                return enumerator.GetDefaultAudioEndpoint(DataFlow.Render, Role.Multimedia).AudioEndpointVolume;
+                // Disposing the device disposes its AudioEndpointVolume too.
+                return use(device.AudioEndpointVolume);
             }
         }
     }
