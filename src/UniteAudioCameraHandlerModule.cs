@@ -86,12 +86,12 @@ namespace UniteAudioCameraHubModule
                 _uniteAudioHelper.vol_up(currentVolume);
                 SendVolumeUpdate();
 
-                var volumetimer = new Timer(2000) { AutoReset = true };
+                var volumetimer = new Timer(ModuleConstants.UpdateInterval) { AutoReset = true };
                 volumetimer.Elapsed += BroadcastVolume;
                 volumetimer.Start();
 
                 _defaultCamera = RuntimeContext.ConfigurationManager.GetModuleProperty(
-                    Guid.Parse("B544AF36-71B1-405D-8323-269EE631B029"), "DefaultCamera").Property.Value;
+                    Guid.Parse(ModuleConstants.ModuleId), "DefaultCamera").Property.Value;
 
                 ReadHtmlContentAsync().Wait();
                 SetupManifest();
@@ -219,7 +219,7 @@ namespace UniteAudioCameraHubModule
         {
             _moduleManifest = new ModuleManifest
             {
-                EntryPoint = "UniteAudioCameraHubModule.dll",
+                EntryPoint = ModuleConstants.ModuleEntryPoint,
                 Owner = UniteModuleOwner.Intel,
                 Description =
                     new MultiLanguageString(_moduleInfo.Name),
@@ -228,8 +228,8 @@ namespace UniteAudioCameraHubModule
 
             _moduleManifest.Files.Windows = new Collection<ManifestFile>(ModuleConstants.ManifestFiles);
             _moduleManifest.Installers = new Collection<ManifestInstaller>();
-            _moduleManifest.MinimumUniteVersion = Version.Parse("4.0.0.0");
-            _moduleManifest.ModuleId = Guid.Parse("B544AF36-71B1-405D-8323-269EE631B029");
+            _moduleManifest.MinimumUniteVersion = Version.Parse(ModuleConstants.ManifestMinimumUniteVersion);
+            _moduleManifest.ModuleId = Guid.Parse(ModuleConstants.ModuleId);
             _moduleManifest.ModuleVersion = PluginVersion.GetVersion();
 
             _moduleManifest.Name = new MultiLanguageString(_moduleInfo.Name);
@@ -271,10 +271,10 @@ namespace UniteAudioCameraHubModule
         {
             _moduleInfo = new ModuleInfo
             {
-                Description = "Intel Unite® PTZ Plugin for AVer Camera",
+                Description = ModuleConstants.Description,
                 Copyright = "Intel Corporation 2018",
-                Id = Guid.Parse("B544AF36-71B1-405D-8323-269EE631B029"),
-                Name = "AVer PTZ Camera and Audio Plugin",
+                Id = Guid.Parse(ModuleConstants.ModuleId),
+                Name = ModuleConstants.Name,
                 Version = PluginVersion.GetVersion(),
                 SupportedPlatforms = ModuleSupportedPlatform.Android | ModuleSupportedPlatform.IOs |
                                      ModuleSupportedPlatform.Linux | ModuleSupportedPlatform.OsX |
