@@ -15,8 +15,6 @@ namespace UniteAudioCameraHubModule
         }
 
         public static Version GetVersion() {
-            Version result;
-
             try {
                 // Get the packages dir
                 string packagesDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).AbsolutePath) + @"\..\..\..\packages";
@@ -25,8 +23,7 @@ namespace UniteAudioCameraHubModule
                 string highestBcpVersion = Directory.GetDirectories(packagesDir, @"Intel.BCP.Utils.*").OrderByDescending(d => d).FirstOrDefault();
                 if (string.IsNullOrEmpty(highestBcpVersion)) {
                     // Failed to find the package
-                    result = GetFileVersion();
-                    return result;
+                    return GetFileVersion();
                 }
 
                 // Get the utils plugin
@@ -51,20 +48,17 @@ namespace UniteAudioCameraHubModule
                         bcpVersion = new Version(bcpVersion.Major, bcpVersion.Minor, bcpVersion.Build, hostPipelineId);
                     }
 
-                    result = bcpVersion;
-                    return result;
+                    return bcpVersion;
                 }
             } catch (Exception e) {
                 if (e is DirectoryNotFoundException) {
-                    result = GetFileVersion();
-                    return result;
+                    return GetFileVersion();
                 } else {
                     throw e;
                 }
             }
 
-            result = GetFileVersion();
-            return result;
+            return GetFileVersion();
         }
     }
 }

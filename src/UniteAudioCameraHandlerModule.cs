@@ -67,12 +67,12 @@ namespace UniteAudioCameraHubModule
                 {
                     var insertWatcher = new ManagementEventWatcher(
                         new WqlEventQuery("SELECT * FROM __InstanceCreationEvent WITHIN 2 WHERE TargetInstance ISA 'Win32_USBHub'"));
-                    insertWatcher.EventArrived += new EventArrivedEventHandler(DeviceInsertedEvent);
+                    insertWatcher.EventArrived += DeviceInsertedEvent;
                     insertWatcher.Start();
 
                     var removeWatcher = new ManagementEventWatcher(
                         new WqlEventQuery("SELECT * FROM __InstanceDeletionEvent WITHIN 2 WHERE TargetInstance ISA 'Win32_USBHub'"));
-                    removeWatcher.EventArrived += new EventArrivedEventHandler(DeviceRemovedEvent);
+                    removeWatcher.EventArrived += DeviceRemovedEvent;
                     removeWatcher.Start();
                 }
                 catch (Exception e)
@@ -345,7 +345,7 @@ namespace UniteAudioCameraHubModule
                 CurrentUiDispatcher.Invoke(() =>
                 {
                     _presentationUserControl = new UniteCameraPresentationViewControl();
-                    _presentationUserControl.DeallocateView += new EventHandler(OnDeallocateViewPresentationRibbon);
+                    _presentationUserControl.DeallocateView += OnDeallocateViewPresentationRibbon;
                     _presentationUserControl.MouseDown += SelectElement;
                     _presentationUserControl.ControlIdentifier = Guid.NewGuid();
                 });
@@ -616,7 +616,7 @@ namespace UniteAudioCameraHubModule
         public void SendVolumeUpdate()
         {
 
-            var currentVolume = Convert.ToInt32(_uniteAudioHelper.vol);
+            var currentVolume = _uniteAudioHelper.vol;
             var mutedValue = _uniteAudioHelper.mute;
             //Initialize Shared View Model. This is how we keep track of the Volume state
             sharedSliderViewModel.IsMuted = mutedValue;

@@ -36,7 +36,7 @@ namespace UniteAudioCameraHubModule.Models
         /// </returns>
         public override Message ToMessage()
         {
-            Message message = new Message()
+            return new Message()
             {
                 Priority = MessagePriority.Normal,
                 Data = CommandSerializer.Serialize<UniteCameraRequest>(this),
@@ -45,13 +45,11 @@ namespace UniteAudioCameraHubModule.Models
                 TargetId = MessageConstants.TargetBroadcastId,
                 TargetModuleId = new Guid(ModuleConstants.ModuleId)
             };
-            return message;
         }
 
         public override string PrintObject()
         {
-            string message = GetType().Name ?? "";
-            return message;
+            return GetType().Name;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace UniteAudioCameraHubModule.Models
         /// </returns>
         public override Message ToMessage()
         {
-            Message message = new Message()
+            return new Message()
             {
                 Priority = MessagePriority.Normal,
                 SourceId = new Guid(ModuleConstants.ModuleId),
@@ -49,13 +49,11 @@ namespace UniteAudioCameraHubModule.Models
                 TargetId = MessageConstants.TargetBroadcastId,
                 TargetModuleId = new Guid(ModuleConstants.ModuleId)
             };
-            return message;
         }
 
         public override string PrintObject()
         {
-            string message = GetType().Name ?? "";
-            return message;
+            return GetType().Name;
         }
     }
 }

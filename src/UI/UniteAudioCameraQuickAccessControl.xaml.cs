@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -152,20 +151,17 @@ namespace UniteAudioCameraHubModule.UI
         }
         private async void SetVolumeAsync()
         {
-            Task<int> getVolumeTask = _uniteAudioHelper.volAsync;
-            int existingVolume = await getVolumeTask;
+            int existingVolume = await _uniteAudioHelper.volAsync;
             int sliderVolume = (int)MainVolumeSlider.Value;
             if (sliderVolume != existingVolume)
             {
                 if (sliderVolume > existingVolume)
                 {
-                    int volumeup = sliderVolume - existingVolume;
-                    _uniteAudioHelper.vol_up(volumeup);
+                    _uniteAudioHelper.vol_up(sliderVolume - existingVolume);
                 }
                 else
                 {
-                    int volumedown = existingVolume - sliderVolume;
-                    _uniteAudioHelper.vol_down(volumedown);
+                    _uniteAudioHelper.vol_down(existingVolume - sliderVolume);
                 }
             }
         }
