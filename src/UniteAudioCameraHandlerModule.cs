@@ -308,7 +308,7 @@ namespace UniteAudioCameraHubModule
                     _quickAccessControl.DataContext = sharedSliderViewModel;
                 });
 
-                var allInfo = new HubAllocationInfo()
+                var iconAllInfo = new HubAllocationInfo()
                 {
                     PhysicalDisplay = physicalDisplay,
                     ModuleOwnerId = ModuleInfo.Id,
@@ -317,7 +317,7 @@ namespace UniteAudioCameraHubModule
                     Tag = _quickAccessControlIcon.ControlIdentifier
                 };
 
-                var allInfo2 = new HubAllocationInfo()
+                var contentAllInfo = new HubAllocationInfo()
                 {
                     PhysicalDisplay = physicalDisplay,
                     ModuleOwnerId = ModuleInfo.Id,
@@ -327,8 +327,8 @@ namespace UniteAudioCameraHubModule
                 };
                 try
                 {
-                    AllocatedControl(_quickAccessControlIcon, allInfo, AllocateCallBackQuickAccessIcon);
-                    AllocatedControl(_quickAccessControl, allInfo2, AllocateCallBackQuickAccess);
+                    AllocatedControl(_quickAccessControlIcon, iconAllInfo, AllocateCallBackQuickAccessIcon);
+                    AllocatedControl(_quickAccessControl, contentAllInfo, AllocateCallBackQuickAccess);
                 }
                 catch (Exception ex)
                 {
