@@ -16,7 +16,7 @@ namespace UniteAudioCameraHubModule.UI
     public partial class UniteAudioCameraQuickAccessControl : UserControl
 
     {
-        public Logger Logger = new Logger(@"C:\\logs\\UniteAudioVolumeSlider.log");
+        public Logger Logger = new Logger(@"C:\logs\UniteAudioVolumeSlider.log");
         public Guid ControlIdentifier { get; set; }
         public EventHandler AllocateChildControls;
         public EventHandler Deallocated;
